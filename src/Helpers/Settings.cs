@@ -1,0 +1,112 @@
+using Plugin.Settings;
+using Plugin.Settings.Abstractions;
+
+namespace LorvoNia.Helpers
+{
+  /// <summary>
+  /// This is the Settings static class that can be used in your Core solution or in any
+  /// of your client applications. All settings are laid out the same exact way with getters
+  /// and setters. 
+  /// </summary>
+  public static class Settings
+    {
+        private static string gov = string.Empty;
+        public static string GeneralSettings
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault(nameof(GeneralSettings), string.Empty);
+            }
+            set
+            {
+                AppSettings.AddOrUpdateValue(nameof(GeneralSettings), value);
+            }
+        }
+
+        #region Setting Constants
+
+        private const string UserNameKey = "username_key";
+    private static readonly string UserNameDefault = string.Empty;
+
+    private const string UserPasswordKey = "userpassword_key";
+    private static readonly string UserPasswordDefault = string.Empty;
+
+    #endregion
+
+    public static string UserName
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(UserName), string.Empty);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(UserName), value);
+      }
+    }
+    public static string Passw0rd
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(Passw0rd), string.Empty);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(Passw0rd), value);
+      }
+    }
+    public static string PhoneNo
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(PhoneNo), string.Empty);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(PhoneNo), value);
+      }
+    }
+    public static string UserType
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(UserType), string.Empty);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(UserType), value);
+      }
+    }
+    public static int ActiveOrNot
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(_ActiveOrNot), 1);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(_ActiveOrNot), value);
+      }
+    }
+    public static string Gov
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(gov), string.Empty);
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(gov), value);
+      }
+    }
+    private static int _ActiveOrNot = 1;
+
+    private static ISettings AppSettings
+    {
+      get
+      {
+        return CrossSettings.Current;
+      }
+    }
+  }
+}

@@ -1,0 +1,27 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using System.Net.Http;
+using System.Security.Cryptography;
+
+using LorvoNia.Classes;
+
+using System.Resources;
+
+
+namespace LorvoNia.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AuditMap : ContentPage
+    {
+        public AuditMap()
+        {
+
+            // Builds the XAML layout and sets mapview; use mapview only after this.
+            InitializeComponent();
+
+            
+        }
+
+    }
+}
