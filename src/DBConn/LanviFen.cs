@@ -11,16 +11,16 @@ namespace LorvoNia.DBConn
 {
     public static class LanviFen
     {
-        static HttpClient client = new HttpClient();
+        static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        public async static Task<List<HomePageMobile>> homePageData()
+        public async static Task<List<HomePageColors>> homePageData()
         {
-            var url_ = "https://www.directory-portal.example/api/XHomePage?key=YOUR_API_KEY";
-            List<HomePageMobile> __retval = new List<HomePageMobile>();
+            var url_ = $"{Settings.PortalUrl}/api/XHomePage?key=YOUR_API_KEY";
+            List<HomePageColors> __retval = new List<HomePageColors>();
             try
             {
                 var url = new Uri(url_);
-                __retval = JsonConvert.DeserializeObject<List<HomePageMobile>>(await client.GetStringAsync(url));
+                __retval = JsonConvert.DeserializeObject<List<HomePageColors>>(await client.GetStringAsync(url));
                 
             }
             catch (Exception ex)
@@ -33,7 +33,7 @@ namespace LorvoNia.DBConn
         }
         public async static Task<int> GetCatogaryMAx(string CatogaryID)
         {
-            var url_ = $"https://directory-portal.example/api/XGetMaxCatogory?key=YOUR_API_KEY&CatogaryID={Uri.EscapeDataString(CatogaryID)}";
+            var url_ = $"{Settings.PortalUrl}/api/XGetMaxCatogory?key=YOUR_API_KEY&CatogaryID={Uri.EscapeDataString(CatogaryID)}";
             try
             {
                 var url = new Uri(url_);
@@ -49,7 +49,7 @@ namespace LorvoNia.DBConn
         }
         public async static Task<List<CatogariesMobile>> DetailsPage(string id, int maxCount)
         {
-            var url_ = $"https://directory-portal.example/api/XDetailPagesCounts?key=YOUR_API_KEY&id={Uri.EscapeDataString(id)}&Location={maxCount}";
+            var url_ = $"{Settings.PortalUrl}/api/XDetailPagesCounts?key=YOUR_API_KEY&id={Uri.EscapeDataString(id)}&Location={maxCount}";
             List<CatogariesMobile> __retval = new List<CatogariesMobile>();
             try
             {
@@ -66,7 +66,7 @@ namespace LorvoNia.DBConn
         }   
         public async static Task<List<CatogariesMobile>> UpdateDetailsPage(string id, int Location)
         {
-            var url_ = $"https://www.directory-portal.example/api/XDetailPages?key=YOUR_API_KEY&id={Uri.EscapeDataString(id)}&Location={Location}";
+            var url_ = $"{Settings.PortalUrl}/api/XDetailPages?key=YOUR_API_KEY&id={Uri.EscapeDataString(id)}&Location={Location}";
             List<CatogariesMobile> __retval = new List<CatogariesMobile>();
             try
             {
@@ -84,8 +84,7 @@ namespace LorvoNia.DBConn
         public async static Task<Login_Android> VerifiyLogin(string _phoneNo, string _password)
         {
             Login_Android __retval = new Login_Android();
-            var url_ = $"https://directory-portal.example/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(_phoneNo)}/{Uri.EscapeDataString(_password)}";
-            client.Timeout = TimeSpan.FromSeconds(30);
+            var url_ = $"{Settings.PortalUrl}/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(_phoneNo)}/{Uri.EscapeDataString(_password)}";
             try
             {
                 var url = new Uri(url_);
@@ -102,7 +101,7 @@ namespace LorvoNia.DBConn
         }  
         public async static Task<string> NewCatogaryShort(CatogryAPI item)
         {
-            var url_ = $"https://www.directory-portal.example/api/XTest/YOUR_API_KEY/{ item.CatogryId}/{Uri.EscapeDataString(item.subject)}/{Uri.EscapeDataString(item.Governarate)}/{Uri.EscapeDataString(item.Latitude)}/{Uri.EscapeDataString(item.Longitude)}/{Uri.EscapeDataString(item.Details)}/{Uri.EscapeDataString(item.PhoneNo)}";
+            var url_ = $"{Settings.PortalUrl}/api/XTest/YOUR_API_KEY/{ item.CatogryId}/{Uri.EscapeDataString(item.subject)}/{Uri.EscapeDataString(item.Governarate)}/{Uri.EscapeDataString(item.Latitude)}/{Uri.EscapeDataString(item.Longitude)}/{Uri.EscapeDataString(item.Details)}/{Uri.EscapeDataString(item.PhoneNo)}";
             var __retval = "";
             try
             {
@@ -118,7 +117,7 @@ namespace LorvoNia.DBConn
 
         public async static Task<string> NewUser(string phoneNo,string password,string userName,string gov)
         {
-            var url_ = $"https://www.directory-portal.example/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(password)}/{Uri.EscapeDataString(userName)}/{Uri.EscapeDataString(gov)}/";
+            var url_ = $"{Settings.PortalUrl}/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(password)}/{Uri.EscapeDataString(userName)}/{Uri.EscapeDataString(gov)}/";
             var _retval = "";
             try
             {
@@ -136,7 +135,7 @@ namespace LorvoNia.DBConn
         }
         public async static Task<string> ChangePassword(string phoneNo, string password,string newPassword)
         { 
-            var url_ = $"https://www.directory-portal.example/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(password)}/{Uri.EscapeDataString(newPassword)}";
+            var url_ = $"{Settings.PortalUrl}/api/XLogin_Android/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(password)}/{Uri.EscapeDataString(newPassword)}";
             var _retval = "";
             try
             {
@@ -154,7 +153,7 @@ namespace LorvoNia.DBConn
         public async static Task<string> AddComment(string phoneNo, string userName,string Gov, string Comment)
         {
 
-            var url_ = $"https://directory-portal.example/api/XCommentsMobiles/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(userName)}/{Uri.EscapeDataString(Gov)}/{Uri.EscapeDataString(Comment)}";
+            var url_ = $"{Settings.PortalUrl}/api/XCommentsMobiles/YOUR_API_KEY/{Uri.EscapeDataString(phoneNo)}/{Uri.EscapeDataString(userName)}/{Uri.EscapeDataString(Gov)}/{Uri.EscapeDataString(Comment)}";
             var _retval = "";
             try
             {
@@ -173,7 +172,7 @@ namespace LorvoNia.DBConn
             if (Governarate == null)
                 Governarate = "بغداد";
            
-            var url_ = $"https://www.directory-portal.example/api/XGetMaxCatogory?key=YOUR_API_KEY&CatogaryID={Uri.EscapeDataString(CatogaryID)}&Gov={Uri.EscapeDataString(Governarate)}&activeOrNot={Settings.ActiveOrNot}";
+            var url_ = $"{Settings.PortalUrl}/api/XGetMaxCatogory?key=YOUR_API_KEY&CatogaryID={Uri.EscapeDataString(CatogaryID)}&Gov={Uri.EscapeDataString(Governarate)}&activeOrNot={Settings.ActiveOrNot}";
             
             try
             {

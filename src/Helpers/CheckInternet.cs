@@ -6,7 +6,7 @@ namespace LorvoNia.Helpers
     {
         public static bool CheckInternetConnection()
         {
-            string CheckUrl = "https://directory-portal.example";
+            string CheckUrl = Settings.PortalUrl;
             try
             {
                 System.Net.HttpWebRequest webRequest = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(CheckUrl);

@@ -99,6 +99,28 @@ namespace LorvoNia.Helpers
         AppSettings.AddOrUpdateValue(nameof(gov), value);
       }
     }
+    public static string PortalUrl
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(PortalUrl), "https://directory-portal.example");
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(PortalUrl), value);
+      }
+    }
+    public static string ApiUrl
+    {
+      get
+      {
+        return AppSettings.GetValueOrDefault(nameof(ApiUrl), "https://directory-api.example");
+      }
+      set
+      {
+        AppSettings.AddOrUpdateValue(nameof(ApiUrl), value);
+      }
+    }
     private static int _ActiveOrNot = 1;
 
     private static ISettings AppSettings

@@ -18,7 +18,7 @@ namespace LorvoNia.ViewModels
     /// Loads one page of audit entries for a category and governorate and appends it to Catogarrys,
     /// skipping ids already shown.
     /// </summary>
-    public class AuditMainViewModel : ViewModelBase
+    public class AuditMainViewModel : BaseViewModel
     {
         private string _catogaryID;
         private int _catogaryCurrentLocation;
@@ -105,7 +105,7 @@ namespace LorvoNia.ViewModels
         /// </summary>
         public AuditMainViewModel(string nCatogaryID, int ncatogaryCurrentLocation, int stepCount)
         {
-            client = new HttpClient();
+            client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
             if (ncatogaryCurrentLocation == 0)
             {
@@ -134,12 +134,11 @@ namespace LorvoNia.ViewModels
 
             // Values go into the query unencoded, so a search or governorate containing '&' or '#'
             // would split or cut off the query.
-            string mURL = $"https://directory-api.example/api/XAuditPage?key=YOUR_API_KEY&id={_catogaryID}&Location={_catogaryCurrentLocation}&step={_step}&Gov={_governorate}&search={_searchText}&all={_all}";
+            string mURL = $"{Settings.ApiUrl}/api/XAuditPage?key=YOUR_API_KEY&id={_catogaryID}&Location={_catogaryCurrentLocation}&step={_step}&Gov={_governorate}&search={_searchText}&all={_all}";
 
             try
             {
                 IsBusy = true;
-                client.Timeout = TimeSpan.FromSeconds(30);
                 var content = await client.GetStringAsync(mURL);
                 List<CatogariesMobile> _tmList = JsonConvert.DeserializeObject<List<CatogariesMobile>>(content);
                 if (_tmList != null)

@@ -15,7 +15,7 @@ namespace LorvoNia.ViewModels
     /// Loads one audit record by id and sends edits back, reporting results through MessagingCenter
     /// rather than return values.
     /// </summary>
-    public class AuditPageViewModel : ViewModelBase
+    public class AuditPageViewModel : BaseViewModel
     {
         private int _id;
         private CatogryPageModel _catogryPageModel;
@@ -33,7 +33,7 @@ namespace LorvoNia.ViewModels
 
         public AuditPageViewModel(int id)
         {
-            client = new HttpClient();
+            client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
             _catogryPageModel = new CatogryPageModel();
             _id = id;
 
@@ -50,12 +50,11 @@ namespace LorvoNia.ViewModels
 
             // Every field travels as a URL path segment without encoding, so a '/' or '?' in
             // subject or Details changes the request.
-            string mURL = $"https://directory-api.example/api/XAuditUpdate/YOUR_API_KEY/{_catogryPageModel.id}/{_catogryPageModel.CatogryId}/{_catogryPageModel.active_or_not}/{_catogryPageModel.subject}/{_catogryPageModel.Details}";
+            string mURL = $"{Settings.ApiUrl}/api/XAuditUpdate/YOUR_API_KEY/{_catogryPageModel.id}/{_catogryPageModel.CatogryId}/{_catogryPageModel.active_or_not}/{_catogryPageModel.subject}/{_catogryPageModel.Details}";
 
             try
             {
                 IsBusy = true;
-                client.Timeout = TimeSpan.FromSeconds(30);
                 var content = await client.GetStringAsync(mURL);
 
                 if (content != null)
@@ -90,12 +89,11 @@ namespace LorvoNia.ViewModels
             var pmd = new popupMessageDetails();
 
 
-            string mURL = $"https://directory-api.example/api/XAuditPage/{_id}";
+            string mURL = $"{Settings.ApiUrl}/api/XAuditPage/{_id}";
 
             try
             {
                 IsBusy = true;
-                client.Timeout = TimeSpan.FromSeconds(30);
                 var content = await client.GetStringAsync(mURL);
                 // Replaces the model object, so views holding the old Details reference only see
                 // the new one through the "Audit Details" message.

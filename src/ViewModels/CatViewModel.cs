@@ -18,7 +18,7 @@ namespace LorvoNia.ViewModels
     /// Loads one page of category entries filtered by governorate, search and the saved active
     /// state, and appends it to Catogarrys.
     /// </summary>
-    public class CatViewModel : ViewModelBase
+    public class CatViewModel : BaseViewModel
     {
         private string _catogaryID;
         private int _catogaryCurrentLocation;
@@ -102,7 +102,7 @@ namespace LorvoNia.ViewModels
         /// </summary>
         public CatViewModel(string nCatogaryID, int ncatogaryCurrentLocation, int stepCount)
         {
-            client = new HttpClient();
+            client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
             if(ncatogaryCurrentLocation == 0)
             {
@@ -138,12 +138,11 @@ namespace LorvoNia.ViewModels
 
             // The active filter comes from Settings.ActiveOrNot, not from this object's
             // ActiveOrNot property.
-            string mURL = $"https://directory-api.example/api/XDetailPagesCounts?key=YOUR_API_KEY&id={_catogaryID}&Location={_catogaryCurrentLocation}&step={_step}&Gov={_governorate}&search={_searchText}&activeOrNot={Settings.ActiveOrNot}";
+            string mURL = $"{Settings.ApiUrl}/api/XDetailPagesCounts?key=YOUR_API_KEY&id={_catogaryID}&Location={_catogaryCurrentLocation}&step={_step}&Gov={_governorate}&search={_searchText}&activeOrNot={Settings.ActiveOrNot}";
 
             try
             {
                 IsBusy = true;
-                client.Timeout = TimeSpan.FromSeconds(30);
                 var content = await client.GetStringAsync(mURL);
                 List<CatogariesMobile> _tmList = JsonConvert.DeserializeObject<List<CatogariesMobile>>(content);
                 if (_tmList != null)

@@ -55,7 +55,7 @@ namespace LorvoNia.ViewModels
             {
                 return;
             }
-            string mURL = $"https://directory-api.example/api/XXDetails/YOUR_API_KEY/{_id}";
+            string mURL = $"{Settings.ApiUrl}/api/XXDetails/YOUR_API_KEY/{_id}";
 
             try
             {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 using LorvoNia.ViewModels;
 using LorvoNia.Helpers;
-using LorvoNia.DALs;
 using LorvoNia.Models;
 using System.Linq;
 using Rg.Plugins.Popup.Pages;

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using System.Net.Http;
 using System.Security.Cryptography;
 
-using LorvoNia.Classes;
 
 using System.Resources;
 

@@ -115,7 +115,7 @@ namespace LorvoNia.Views
                             _Governarate = txtGov.Text;
                         }
 
-                        ViewModel.BrinonoCommand.Execute(null);
+                        ViewModel.AmerCommand.Execute(null);
 
                     }
                     // After the first page of 7 entries, each later scroll load asks the view
@@ -175,7 +175,7 @@ namespace LorvoNia.Views
 
                     if (CheckInternet.Connected())
                     {
-                        ViewModel.BrinonoCommand.Execute(null);
+                        ViewModel.AmerCommand.Execute(null);
                     }
                     else
                     {
@@ -215,7 +215,7 @@ namespace LorvoNia.Views
                 ViewModel.CountStep = 7;
                 ViewModel.SearchText = string.Empty;
                 ViewModel.Governorate = txtGov.Text;
-                ViewModel.BrinonoCommand.Execute(null);
+                ViewModel.AmerCommand.Execute(null);
 
             }
             else

@@ -31,7 +31,7 @@ namespace LorvoNia.Views
             ConfigureMenu(userType);
 
             // subscirbe to get user values after register
-            MessagingCenter.Subscribe<App, Login_Android>(Application.Current, "John Doe", (sender, arg) =>
+            MessagingCenter.Subscribe<App, Login_Android>(Application.Current, "LoginSucceeded", (sender, arg) =>
             {
                 lblUserID.Text = arg.UserName;
                 userType = arg.UserType;
@@ -152,9 +152,9 @@ namespace LorvoNia.Views
 
         private async void OnMenuItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
-            // SelectedItem can be null, for example when the selection is cleared, and there is
-            // nothing to open then.
-            if (e.SelectedItem == null)
+            // SelectedItem can be null, for example when the selection is cleared, and RootPage is
+            // null while App is still making MainPage; there is nothing to open then.
+            if (e.SelectedItem == null || RootPage == null)
                 return;
             // NavigateFromMenu takes the MenuItemType value as an int.
             var id = (int)((HomeMenuItem)e.SelectedItem).Id;

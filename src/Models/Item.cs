@@ -1,0 +1,7 @@
+namespace LorvoNia.Models
+{
+    public class Item
+    {
+        public string Text { get; set; }
+    }
+}

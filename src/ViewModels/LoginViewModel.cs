@@ -1,0 +1,6 @@
+namespace LorvoNia.ViewModels
+{
+    public class LoginViewModel : BaseViewModel
+    {
+    }
+}
