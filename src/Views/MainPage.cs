@@ -14,7 +14,6 @@ namespace LorvoNia.Views
         Dictionary<int, NavigationPage> MenuPages = new Dictionary<int, NavigationPage>();
         public MainPage()
         {
-            MasterBehavior = MasterBehavior.Popover;
             Master = new MenuPage();
             Detail = new NavigationPage(new ItemsPage());
             MenuPages.Add((int)MenuItemType.HomePage, (NavigationPage)Detail);
