@@ -186,6 +186,8 @@ namespace Phone
                         output.WriteLine($"    {i}: {RowText(list, i)}");
                     return;
             }
+            if (element is Layout layout && layout.StyleId != null && (layout.BackgroundColor == Color.Red || layout.BackgroundColor == Color.OrangeRed))
+                output.WriteLine($"  marked red: {layout.StyleId}");
             foreach (var child in ((IElementController)element).LogicalChildren)
                 PrintView(child);
         }

@@ -113,10 +113,12 @@ namespace LorvoNia.Tests
             return output.Result;
         }
 
-        /// <summary>The part printed after the command, up to the next command.</summary>
-        public static string After(string output, string command)
+        /// <summary>The part printed after the command (its last time, or its time number nth from 0), up to the next command.</summary>
+        public static string After(string output, string command, int nth = -1)
         {
             var start = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
+            for (var i = 0; nth >= 0 && i <= nth; i++)
+                start = output.IndexOf("> " + command + "\n", i == 0 ? 0 : start + 1, StringComparison.Ordinal);
             Assert.True(start >= 0, "no command " + command + " in:\n" + output);
             var end = output.IndexOf("\n> ", start + 1, StringComparison.Ordinal);
             return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
