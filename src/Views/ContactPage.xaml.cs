@@ -9,9 +9,8 @@ namespace LorvoNia.Views
     public partial class ContactPage : ContentPage
     {
         /// <summary>
-        /// Chosen once, in the constructor, and never updated by OnAppearing, so it decides which
-        /// fields BtnAdd_Clicked submits even if the saved phone number changes while the page is
-        /// alive.
+        /// Chosen in the constructor and again on every appearance, so it decides which fields
+        /// BtnAdd_Clicked submits for the login saved when the page was last shown.
         /// </summary>
         bool IsRegisterd = false;
 
@@ -53,7 +52,7 @@ namespace LorvoNia.Views
         protected override void OnAppearing()
         {
             // The same check runs again on every appearance, so a login that happened after the
-            // page was built changes what is shown. It does not change which fields are submitted.
+            // page was built changes what is shown and which fields are submitted.
             if (Helpers.Settings .PhoneNo!=string . Empty && Helpers.Settings .PhoneNo !=null )
             {
                 lblPhone.IsVisible = true; txtPhone.IsVisible = false;
@@ -65,9 +64,11 @@ namespace LorvoNia.Views
                 stackBody.BackgroundColor = Color.White;
                 txtBody.Text = string.Empty;
                 btnAdd.IsEnabled = true;
+                IsRegisterd = true;
             }
             else
             {
+                IsRegisterd = false;
                 lblPhone.IsVisible = false ;txtPhone.IsVisible = true;
                 lblUserName.IsVisible = false; txUserName.IsVisible = true;
                 lblGov.IsVisible = false; txtGov.IsVisible = true;

@@ -62,7 +62,7 @@ namespace LorvoNia.Tests
                 + "type txtBody اقتراح من ضيف\ntap btnAdd\n");
             Assert.Contains("marked red: stackBody", After(output, "tap btnAdd", 0));
             Assert.Contains("[alert] مبروك: تم إضافة التعليق بنجاح", After(output, "tap btnAdd"));
-            output = Run(server.Url, Build.NewFolder(), Login + "pick ListViewMenu 2\ntype txtBody رسالة من مستخدم\ntap btnAdd\ntype txtBody رسالة من مستخدم\ntap btnAdd\n");
+            output = Run(server.Url, Build.NewFolder(), "pick ListViewMenu 4\n" + Login + "pick ListViewMenu 2\ntype txtBody رسالة من مستخدم\ntap btnAdd\ntype txtBody رسالة من مستخدم\ntap btnAdd\n");
             Assert.Contains("label: 07701234567", After(output, "pick ListViewMenu 2"));
             Assert.Contains("[alert] مبروك: تم إضافة التعليق بنجاح", output);
             Assert.Contains("[alert] : تم إضافة هذا التعليق سابقا.", After(output, "tap btnAdd"));
