@@ -33,8 +33,8 @@ namespace LorvoNia.Views
             Title = subject;
             _id = id;
 
-            // These subscriptions are never undone, so every AuditPage built adds more handlers on
-            // Application.Current for the same message names.
+            // These subscriptions are undone once the page leaves the navigation stack, so only the
+            // AuditPage in use answers these message names.
             MessagingCenter.Subscribe<App, CatogryPageModel>(Application.Current, "Audit Details", (sender, arg) =>
             {
                 _details = arg;
@@ -100,6 +100,16 @@ namespace LorvoNia.Views
             btnDelete.IsEnabled = true;
             btnUpdate.IsEnabled = true;
             btnUpdateAudit.IsEnabled = true;
+        }
+
+        protected override void OnDisappearing()
+        {
+            // Only a page taken off the navigation stack lets go of its messages.
+            if (Navigation.NavigationStack.Contains(this))
+                return;
+            MessagingCenter.Unsubscribe<App, CatogryPageModel>(Application.Current, "Audit Details");
+            MessagingCenter.Unsubscribe<App, string>(Application.Current, "Audit Cat");
+            MessagingCenter.Unsubscribe<App, string>(Application.Current, "UpdateComplete");
         }
 
         async void BtnDelete_Clicked(object sender, EventArgs e)

@@ -64,6 +64,7 @@ namespace LorvoNia.Tests
             Assert.Contains("entry txtCat: \"كفتريات - مطاعم\"", page);
             Assert.Contains("[open] https://www.google.com/maps/search/33.3200,44.3700/@33.3200,44.3700,12z", output);
             Assert.Contains("[alert] مبروك: تمت عمليه التدقيق بنجاح", After(output, "tap btnDelete"));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(After(output, "tap btnUpdateAudit"), "تمت عمليه التدقيق بنجاح"));
             Assert.Contains("\"active_or_not\":99", server.Get("/api/XXDetails/K/145"));
             Assert.Contains("\"CatogryId\":9,\"active_or_not\":1", server.Get("/api/XXDetails/K/146"));
             Assert.Contains("\"active_or_not\":0,\"subject\":\"عيادة نادية\"", server.Get("/api/XXDetails/K/147"));
