@@ -60,8 +60,9 @@ app.MapGet("/api/XGetMaxCatogory", (HttpRequest r) =>
     }
 });
 
-app.MapGet("/api/XDetailPagesCounts", (HttpRequest r) => { lock (gate) return Json(Page(OfCategory(r), r.Query["Location"], r.Query["step"])); });
-app.MapGet("/api/XDetailPages", (HttpRequest r) => { lock (gate) return Json(Page(OfCategory(r), r.Query["Location"], r.Query["step"])); });
+IResult CategoryPage(HttpRequest r) { lock (gate) return Json(Page(OfCategory(r), r.Query["Location"], r.Query["step"])); }
+app.MapGet("/api/XDetailPagesCounts", CategoryPage);
+app.MapGet("/api/XDetailPages", CategoryPage);
 
 app.MapGet("/api/XAuditPage", (HttpRequest r) =>
 {
