@@ -198,18 +198,10 @@ namespace Phone
 
         string RowText(ListView list, int index)
         {
-            var texts = new List<string>();
-            if (Cell(list, index) is ViewCell cell)
-                CollectTexts(cell.View, texts);
-            return string.Join(" | ", texts);
-        }
-
-        static void CollectTexts(Element element, List<string> texts)
-        {
-            if (element is Label label && !string.IsNullOrWhiteSpace(label.Text))
-                texts.Add(label.Text.Trim());
-            foreach (var child in ((IElementController)element).LogicalChildren)
-                CollectTexts(child, texts);
+            if (!(Cell(list, index) is ViewCell cell))
+                return string.Empty;
+            return string.Join(" | ", Elements(cell.View).OfType<Label>()
+                .Where(label => !string.IsNullOrWhiteSpace(label.Text)).Select(label => label.Text.Trim()));
         }
 
         IEnumerable<Element> Elements(Element root)
@@ -289,12 +281,8 @@ namespace Phone
         void Scroll(string name)
         {
             ListView list = null;
-            loop.Invoke(() => Find<ListView>(name, l => list = l));
-            loop.RunUntilQuiet(QuietLimit);
-            if (list == null)
-                return;
             var count = 0;
-            loop.Invoke(() => count = Rows(list).Count);
+            loop.Invoke(() => Find<ListView>(name, l => { list = l; count = Rows(l).Count; }));
             loop.RunUntilQuiet(QuietLimit);
             for (var i = 0; i < count; i++)
             {
