@@ -30,9 +30,14 @@ namespace Plugin.Settings
             Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create),
             "LorvoNia", "settings.txt");
 
+        Dictionary<string, string> values;
+
+        // Read from the file once, at the first use; every change is written back at once.
         Dictionary<string, string> Load()
         {
-            var values = new Dictionary<string, string>();
+            if (values != null)
+                return values;
+            values = new Dictionary<string, string>();
             if (!File.Exists(FilePath))
                 return values;
             foreach (var line in File.ReadAllLines(FilePath))
