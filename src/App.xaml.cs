@@ -107,18 +107,28 @@ namespace LorvoNia
             if (Plugin.Geolocator.CrossGeolocator.Current.IsListening)
                 return;
 
+            try
+            {
             // Updates at most every 10 seconds or 100 metres, with heading included.
             await Plugin.Geolocator.CrossGeolocator.Current.StartListeningAsync(TimeSpan.FromSeconds(10), 100, true);
+            // The handlers are attached before the first fix, so a fix that fails still leaves the
+            // later PositionChanged events to fill the position.
+            Plugin.Geolocator.CrossGeolocator.Current.PositionChanged += Current_PositionChanged;
+            Plugin.Geolocator.CrossGeolocator.Current.PositionError += Current_PositionError; ;
 
             // One immediate fix fills the position before any PositionChanged event arrives.
             var p = await Plugin.Geolocator.CrossGeolocator.Current.GetPositionAsync();
-            Plugin.Geolocator.CrossGeolocator.Current.PositionChanged += Current_PositionChanged;
-            Plugin.Geolocator.CrossGeolocator.Current.PositionError += Current_PositionError; ;
 
                 
 
                 _lat = p.Latitude;
                 _lon = p.Longitude;       
+            }
+            catch (Exception)
+            {
+                // GPS off or not allowed: the position stays 0,0, which the pages take as no fix,
+                // and the next resume tries again.
+            }
         }
 
         private void Current_PositionError(object sender, Plugin.Geolocator.Abstractions.PositionErrorEventArgs e)

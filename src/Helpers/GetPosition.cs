@@ -17,7 +17,7 @@ namespace LorvoNia.Helpers
                     throw new Exception();
                 }
 
-                return await locator.GetPositionAsync(TimeSpan.FromSeconds(10000));
+                return await locator.GetPositionAsync(TimeSpan.FromSeconds(10));
             }
             catch (Exception)
             {

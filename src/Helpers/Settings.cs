@@ -1,3 +1,5 @@
+using System;
+using System.Security.Cryptography;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;
 
@@ -44,6 +46,10 @@ namespace LorvoNia.Helpers
         AppSettings.AddOrUpdateValue(nameof(UserName), value);
       }
     }
+    /// <summary>
+    /// Only a salted hash of the password is kept ("salt:hash"), never the password itself;
+    /// PasswordMatches checks a typed password against it. An empty value stays empty.
+    /// </summary>
     public static string Passw0rd
     {
       get
@@ -52,8 +58,24 @@ namespace LorvoNia.Helpers
       }
       set
       {
-        AppSettings.AddOrUpdateValue(nameof(Passw0rd), value);
+        var salt = new byte[16];
+        using (var random = RandomNumberGenerator.Create())
+          random.GetBytes(salt);
+        AppSettings.AddOrUpdateValue(nameof(Passw0rd), string.IsNullOrEmpty(value) ? string.Empty : HashPassword(value, salt));
       }
+    }
+    public static bool PasswordMatches(string password)
+    {
+      var saved = Passw0rd.Split(':');
+      // A login saved before passwords were hashed holds the password itself.
+      if (saved.Length != 2)
+        return password == Passw0rd;
+      return HashPassword(password, Convert.FromBase64String(saved[0])) == Passw0rd;
+    }
+    static string HashPassword(string password, byte[] salt)
+    {
+      using (var pbkdf2 = new Rfc2898DeriveBytes(password, salt, 10000))
+        return Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(20));
     }
     public static string PhoneNo
     {

@@ -14,7 +14,7 @@ namespace LorvoNia.Views
             InitializeComponent();
             // Subscribes only to messages sent by App, so a "Hide Header" broadcast from any other
             // sender type is ignored and leaves the popup open.
-            MessagingCenter.Subscribe<App>(Application.Current, "Hide Header", (sender) =>
+            MessagingCenter.Subscribe<App>(this, "Hide Header", (sender) =>
             {
                 HidePopup();
             });
@@ -25,7 +25,7 @@ namespace LorvoNia.Views
             InitializeComponent();
             // Both arguments are ignored; the banner only turns black.
             ChangecolorMsg(_title, _msg);
-            MessagingCenter.Subscribe<App>(Application.Current, "Hide Header", (sender) =>
+            MessagingCenter.Subscribe<App>(this, "Hide Header", (sender) =>
             {
                 HidePopup();
             });
@@ -46,6 +46,12 @@ namespace LorvoNia.Views
         async void HidePopup()
         {
             await Rg.Plugins.Popup.Services.PopupNavigation.RemovePageAsync(this);
+        }
+
+        protected override void OnDisappearing()
+        {
+            // Each popup listens under its own name until it leaves the popup stack.
+            MessagingCenter.Unsubscribe<App>(this, "Hide Header");
         }
 
     }

@@ -12,9 +12,14 @@ namespace LorvoNia.Views
         public PopupMessage()
         {
             InitializeComponent();
-            // Fires only for "Hide Message" sent with an App sender; the subscription is never
-            // removed here, so each constructed popup keeps listening.
-            MessagingCenter.Subscribe<App>(Application.Current, "Hide Message", sender => HidePopup());
+            // Fires only for "Hide Message" sent with an App sender; each popup listens under its
+            // own name until it leaves the popup stack (OnDisappearing).
+            MessagingCenter.Subscribe<App>(this, "Hide Message", sender => HidePopup());
+        }
+
+        protected override void OnDisappearing()
+        {
+            MessagingCenter.Unsubscribe<App>(this, "Hide Message");
         }
 
         private async void HidePopup()

@@ -29,7 +29,7 @@ namespace LorvoNia.Views
                 txtNewPassword.Text != null && txtNewPassword.Text != string.Empty &&
                 txtConfirmPassword.Text != null && txtConfirmPassword.Text != string.Empty)
             {
-                if (txtOldPassword.Text != Settings.Passw0rd)
+                if (!Settings.PasswordMatches(txtOldPassword.Text))
                 {
                     popupMessageDetails MD = new popupMessageDetails();
                     MD.BGcolor = "#FFFFFF";
@@ -68,7 +68,7 @@ namespace LorvoNia.Views
                 {
 
                     await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
-                    string ret = await LanviFen.ChangePassword(Settings.PhoneNo, Settings.Passw0rd, txtNewPassword.Text);
+                    string ret = await LanviFen.ChangePassword(Settings.PhoneNo, txtOldPassword.Text, txtNewPassword.Text);
                     if (ret == "Done")
                     {
                         MessagingCenter.Send<App>((App)Xamarin.Forms.Application.Current, "Hide Message");

@@ -35,6 +35,7 @@ namespace LorvoNia.Tests
             Assert.Contains("label: أحمد علي", After(output, "menu", 0));
             Assert.Contains("تسجيل خروج", After(output, "menu"));
             Assert.Contains("label: أحمد علي", After(output, "menu"));
+            Assert.DoesNotContain("Passw0rd\t1234", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "LorvoNia", "settings.txt")));
         }
 
         [Fact]
