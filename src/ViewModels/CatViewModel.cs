@@ -147,12 +147,12 @@ namespace LorvoNia.ViewModels
                 List<CatogariesMobile> _tmList = JsonConvert.DeserializeObject<List<CatogariesMobile>>(content);
                 if (_tmList != null)
                 {
-                    if (_firstTime == true)
+                    if (_firstTime == true && _tmList.Count > 0)
                     {
-                        // Only the first page reads the header row; an empty list throws
-                        // ArgumentOutOfRangeException, which none of the catches handle.
+                        // Only the first page reads the header row; an empty list has none, and a
+                        // count that is not a number reads as 0.
                         _maxxID = _tmList[0].id;
-                        _totalCatCount = Convert.ToInt32(_tmList[0].subject);
+                        int.TryParse(_tmList[0].subject, out _totalCatCount);
                         _firstTime = false;
                     }
                     // A multi-row reply for a different governorate than the items shown replaces

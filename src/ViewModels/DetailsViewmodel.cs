@@ -38,8 +38,8 @@ namespace LorvoNia.ViewModels
             _status = false;
             _id = mid;
             FetchDetailsCommand = new Command(ExecuteFetchDetailsCommand, CanExecuteFetchDetailsCommand);
-            // Started without awaiting; catogryPageModel is set directly on the field, so no
-            // property change is raised when it arrives.
+            // Started without awaiting; catogryPageModel raises its property change when it
+            // arrives.
             ExecuteFetchDetailsCommand();
         }
         public ICommand FetchDetailsCommand { get; private set; }
@@ -71,9 +71,9 @@ namespace LorvoNia.ViewModels
                 if (_tmm != null && _status == false)
                 {
                     _status = true;
-                    _catogryPageModel = _tmm;
+                    catogryPageModel = _tmm;
                 }
-                else
+                else if (_tmm == null)
                 {
                     _status = false;
                 }

@@ -78,14 +78,17 @@ namespace LorvoNia.Views
                         Device.OpenUri(new Uri(url));
                     }
                     else {
+                        // No map will load to hide the loading message, so it is hidden here.
+                        MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
                         await DisplayAlert("تنبيه", "لا تتوفر بيانات لهذا الموقع", "إغلاق");
                     }
                 }
                 else {
-                    // This second attempt runs without the CanExecute check and reads
-                    // catogryPageModel right after, so it only finds data if Execute fills it
-                    // before returning.
+                    // This second attempt runs without the CanExecute check; the fetch is not
+                    // awaited, so its end is waited for before catogryPageModel is read.
                     ViewModel.FetchDetailsCommand.Execute(null);
+                    while (ViewModel.IsBusy)
+                        await System.Threading.Tasks.Task.Delay(100);
                     cpm = ViewModel.catogryPageModel;
                     if (cpm != null)
                     {
@@ -99,6 +102,7 @@ namespace LorvoNia.Views
                             mapview.Source = (WebViewSource)url;
                         }
                         else{
+                            MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
                             await DisplayAlert("تنبيه", "لا تتوفر بيانات لهذا الموقع", "إغلاق");
                         }
                     }

@@ -134,6 +134,14 @@ namespace LorvoNia.Views
 
 
 
+        protected override void OnDisappearing()
+        {
+            // Only a page taken off the navigation stack lets go of the governorate message.
+            if (Navigation.NavigationStack.Contains(this))
+                return;
+            MessagingCenter.Unsubscribe<App, string>(Application.Current, "Gov Cat");
+        }
+
         private void MyListView_ItemAppearing(object sender, ItemVisibilityEventArgs e)
         {
             // Last() throws on an empty collection; this handler only fires for an item that is on
@@ -193,6 +201,8 @@ namespace LorvoNia.Views
             var _id = _result.id.ToString();
             var _title = _result.subject;
             await PopupNavigation.Instance.PushAsync(new PopupDetails(_id, _title, _color, _forColor), true);
+            // Clearing the selection lets the same place be picked again.
+            myListView.SelectedItem = null;
         }
 
         private void TxtGov_Unfocused(object sender, FocusEventArgs e)

@@ -94,9 +94,11 @@ namespace LorvoNia.Views
                     else
                     {
                        
-                        // One retry fetch; if the result is still null, the spinner keeps running
-                        // and both buttons stay hidden, leaving no button to close the popup.
+                        // One retry fetch, whose end is waited for before the result is read; if
+                        // it is still null, the spinner keeps running and both buttons stay hidden.
                         ViewModel.FetchDetailsCommand.Execute(null);
+                        while (ViewModel.IsBusy)
+                            await Task.Delay(100);
                         cpm = ViewModel.catogryPageModel;
                         if (cpm != null)
                         {
@@ -115,9 +117,11 @@ namespace LorvoNia.Views
                 }
                 else
                 {
-                    // Offline path only warns; the spinner stays up and both buttons remain
-                    // hidden.
+                    // Offline path warns, then stops the spinner and shows only the close button.
                     await DisplayAlert("تحذير", "الرجاء التأكد من وجود انترنت و المحاوله لاحقا", "إغلاق");
+                    waittingCycle.IsRunning = false;
+                    waittingCycle.IsVisible = false;
+                    btnClose.IsVisible = true;
                 }
             }
             else

@@ -144,7 +144,7 @@ namespace LorvoNia.Views
 
                                 case "Not Valid":
                                     MessagingCenter.Send<App>((App)Application.Current, "Hide Message");
-                                    await DisplayAlert("مبروك", "تمت عملية الإدخال بنجاح. سوف يتم تدقيق المعلومات و أعتمادها من قبل الأدمن", "إغلاق");
+                                    await DisplayAlert("تحذير", "البيانات المسجله غير متوافقه مع شروط إضافة الموقع", "إغلاق");
                                     break;
 
                                 case "Added Before":
@@ -159,11 +159,11 @@ namespace LorvoNia.Views
 
                                 case "Not Authorized to Use this Service":
                                     MessagingCenter.Send<App>((App)Application.Current, "Hide Message");
-                                    await DisplayAlert("مبروك", "أنت غير مخول لإستخدام هذه الخدمه.... الرجاء الإتصال بإدارة الموقع", "إغلاق");
+                                    await DisplayAlert("تحذير", "أنت غير مخول لإستخدام هذه الخدمه.... الرجاء الإتصال بإدارة الموقع", "إغلاق");
                                     break;
                                 default:
                                     MessagingCenter.Send<App>((App)Application.Current, "Hide Message");
-                                    await DisplayAlert("مبروك", "أنت غير مخول لإستخدام هذه الخدمه.... الرجاء الإتصال بإدارة الموقع", "إغلاق");
+                                    await DisplayAlert("تحذير", "أنت غير مخول لإستخدام هذه الخدمه.... الرجاء الإتصال بإدارة الموقع", "إغلاق");
                                     break;
                             }
                         }

@@ -36,6 +36,19 @@ namespace LorvoNia.Tests
             Assert.Equal("الكرادة - شارع 50 - الدوام من 4 الى 9 مساء", popup.FindByName<Label>("lblMSG").Text);
             foreach (var shown in PopupNavigation.Instance.PopupStack)
                 await PopupNavigation.Instance.RemovePageAsync(shown);
+
+            page = new CatogaryDetails("122", "سوق بلا احداثيات", "#FFFFFF", "#000000");
+            for (var i = 0; i < 100 && ((DetailsViewModel)page.BindingContext).catogryPageModel == null; i++)
+                await Task.Delay(100);
+            page.IsPlatformEnabled = true;
+            page.SendAppearing();
+            var noData = "[alert] تنبيه: لا تتوفر بيانات لهذا الموقع";
+            for (var i = 0; i < 150 && !app.Output.ToString().Contains(noData); i++)
+                await Task.Delay(100);
+            Assert.Contains(noData, app.Output.ToString());
+            Assert.DoesNotContain(PopupNavigation.Instance.PopupStack, shown => shown is PopupMessage);
+            page.SendDisappearing();
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
         }
 
         [Fact]
