@@ -143,14 +143,12 @@ namespace LorvoNia.ViewModels
                 List<CatogariesMobile> _tmList = JsonConvert.DeserializeObject<List<CatogariesMobile>>(content);
                 if (_tmList != null)
                 {
-                    // The first row is read only on the first page; an empty list would throw
-                    // ArgumentOutOfRangeException here, which no catch below handles.
-                    if (_firstTime == true)
+                    // The first row is read only on the first page; an empty list has none.
+                    if (_firstTime == true && _tmList.Count > 0)
                     {
                         _maxxID = _tmList[0].id;
-                        // Convert.ToInt32 throws FormatException if the header subject is not
-                        // numeric; that is not caught either.
-                        _totalCatCount = Convert.ToInt32(_tmList[0].subject);
+                        // A header subject that is not numeric reads as a count of 0.
+                        int.TryParse(_tmList[0].subject, out _totalCatCount);
                         _firstTime = false;
                     }
                     // When a multi-row reply comes for a different governorate than the items

@@ -77,11 +77,15 @@ namespace LorvoNia.ViewModels
 
                     MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
                 }
+                IsBusy = false;
 
             }
             catch
             {
-
+                // A failed request is answered as any reply other than "Done".
+                IsBusy = false;
+                MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "UpdateComplete", "Error");
+                MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
             }
         }
         private async Task ExecuteCatCommand()
@@ -104,11 +108,21 @@ namespace LorvoNia.ViewModels
                     MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
                     MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Audit Details", _catogryPageModel);
                 }
+                IsBusy = false;
 
             }
             catch
             {
-
+                IsBusy = false;
+                pmd.BGcolor = "#FFFFFF";
+                pmd.BTNColor = "#000000";
+                pmd.BTNText = "تحذير";
+                pmd.BTNTextColor = "#FFFFFF";
+                pmd.Detials = "بسبب ضعف خدمه الانترنت يتعذر الحصول على البيانات اللازمة";
+                pmd.Subject = "ضعف في خدمه الانترنت";
+                pmd.TXTColor = "#000000";
+                await PopupNavigation.Instance.PushAsync(new MessagesPolicy(pmd), true);
+                MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");
             }
         }
     }

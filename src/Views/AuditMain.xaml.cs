@@ -194,6 +194,8 @@ namespace LorvoNia.Views
             var _subject = _item.subject;
 
             await Navigation.PushAsync(new AuditPage(_id, _subject));
+            // Clearing the selection lets the same entry be opened again.
+            myListView.SelectedItem = null;
         }
 
 

@@ -38,11 +38,11 @@ namespace LorvoNia.Views
             MessagingCenter.Subscribe<App, CatogryPageModel>(Application.Current, "Audit Details", (sender, arg) =>
             {
                 _details = arg;
-                // catDb is null when no HomePageItems entry has this CatogryId, and reading
-                // catDb.subject would then throw.
+                // catDb is null when no HomePageItems entry has this CatogryId; the category is
+                // then left empty for the picker.
                 var catDb = App.HomePageItems.Where((o) => o.id == (arg.CatogryId)).FirstOrDefault();
                 lblGov.Text = arg.Governarate;
-                txtCat.Text = catDb.subject;
+                txtCat.Text = catDb?.subject;
                 txtSubject.Text = arg.subject;
                 txtBody.Text = arg.Details;
             });
@@ -79,6 +79,8 @@ namespace LorvoNia.Views
                 }
                 else
                 {
+                    // The entry was not changed, so the list keeps it.
+                    App.AuditmainDeleteIndex = 0;
                     DisplayAlert("تنبيه", "هناك خطأ في الاتصال.. الرجاء التأكد من وجود انترنت و المحاوله لاحقا", "إغلاق");
                 }
 
@@ -132,6 +134,8 @@ namespace LorvoNia.Views
             // A category is found by its display text, so it has to match a HomePageItems subject
             // exactly or catDb is null.
             var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            if (CategoryMissing(catDb))
+                return;
             _details.active_or_not = 0;
             _details.CatogryId = catDb.id;
             _details.subject = txtSubject.Text;
@@ -140,6 +144,19 @@ namespace LorvoNia.Views
             viewModel.UpdateCommand.Execute(null);
             App.AuditmainDeleteIndex = (_details.id);
 
+        }
+
+        /// <summary>
+        /// When no category matches txtCat, the loading message is hidden and the row is marked, so
+        /// that nothing is sent.
+        /// </summary>
+        bool CategoryMissing(HomePageColors catDb)
+        {
+            if (catDb != null)
+                return false;
+            MessagingCenter.Send((App)Application.Current, "Hide Message");
+            stackCat.BackgroundColor = Color.Red;
+            return true;
         }
 
         private void TxtCat_Unfocused(object sender, FocusEventArgs e)
@@ -167,6 +184,8 @@ namespace LorvoNia.Views
         {
             await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
             var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            if (CategoryMissing(catDb))
+                return;
             _details.active_or_not = 1;
             _details.CatogryId = catDb.id;
             _details.subject = txtSubject.Text;
@@ -180,6 +199,8 @@ namespace LorvoNia.Views
         {
             await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
             var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            if (CategoryMissing(catDb))
+                return;
             // Edit and approve sends the same fields and status as approve.
             _details.active_or_not = 1;
             _details.CatogryId = catDb.id;

@@ -128,6 +128,8 @@ namespace LorvoNia.Views
             var id = clickItem.id.ToString();
             var subjectss = clickItem.subject;
             await PopupNavigation.Instance.PushAsync(new PopupDetails(id, subjectss, "#FFFFFF", "#000000"), true);
+            //this will clear the selected item so that picking the same result again will work
+            SearchListView.SelectedItem = null;
 
 
         }

@@ -44,10 +44,11 @@ namespace LorvoNia.Tests
             Assert.DoesNotContain("البصرة", list);
             Assert.Equal(10, RowCount(After(output, "scroll myListView")));
             var basra = Row(After(output, "focus txtGov"), "البصرة");
-            output = Run(server.Url, Build.NewFolder(), Admin + $"focus txtGov\npick ListViewMenu {basra}\ntap btnSelect\npick myListView 0\n");
+            output = Run(server.Url, Build.NewFolder(), Admin + $"focus txtGov\npick ListViewMenu {basra}\ntap btnSelect\npick myListView 0\nback\npick myListView 0\n");
             var picked = After(output, "tap btnSelect");
             Assert.Equal(1, RowCount(picked));
             Assert.Contains("مطعم البصرة البحري | البصرة", picked);
+            Assert.Contains("[page] AuditPage: مطعم البصرة البحري", After(output, "pick myListView 0", 0));
             Assert.Contains("[page] AuditPage: مطعم البصرة البحري", After(output, "pick myListView 0"));
         }
 
@@ -74,6 +75,16 @@ namespace LorvoNia.Tests
             Assert.DoesNotContain("محل ملابس الاناقة", list);
             Assert.DoesNotContain("مطعم جديد في الكرادة", list);
             Assert.Contains("مستوصف الرحمة", list);
+
+            output = Run(server.Url, Build.NewFolder(), Admin + "pick myListView 0\ntap btnUpdate\npick ListViewMenu 0\npick ListViewMenu 4\ntap btnUpdate\n"
+                + "focus txtCat\npick ListViewMenu 2\ntap btnSelect\ntap btnUpdate\n");
+            var cleared = After(output, "tap btnUpdate", 1);
+            Assert.Contains("[page] AuditPage", cleared);
+            Assert.Contains("marked red: stackCat", cleared);
+            Assert.DoesNotContain("[error]", output);
+            var failed = After(output, "tap btnUpdate");
+            Assert.Contains("[alert] تنبيه: هناك خطأ في الاتصال", failed);
+            Assert.Contains("[page] AuditPage", failed);
         }
     }
 }
