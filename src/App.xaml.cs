@@ -17,7 +17,7 @@ namespace LorvoNia
         public static string UserID = "GUEST";
         public static string UserPassword = "";
         public static string _profile = "GUEST";
-        public static int AuditmainDeleteIndex = 0;
+        public static int AuditMainDeletedId = 0;
         
         public static string GPSError { get { return _gpsError; } set { _gpsError = value; } }
         /// <summary>

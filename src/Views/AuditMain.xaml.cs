@@ -67,15 +67,15 @@ namespace LorvoNia.Views
         {
             if (CheckInternet.Connected())
             {
-                if (App.AuditmainDeleteIndex != 0)
+                if (App.AuditMainDeletedId != 0)
                 {
                     // The pending deletion is cleared only once the entry is found and removed. If
                     // the entry is not loaded yet, the id stays set for a later appearance.
-                    if (ViewModel.Catogarrys.Any(x => x.id == App.AuditmainDeleteIndex))
+                    if (ViewModel.Catogarrys.Any(x => x.id == App.AuditMainDeletedId))
                     {
-                        var index = ViewModel.Catogarrys.IndexOf(ViewModel.Catogarrys.Where(x => x.id == App.AuditmainDeleteIndex).FirstOrDefault());
+                        var index = ViewModel.Catogarrys.IndexOf(ViewModel.Catogarrys.Where(x => x.id == App.AuditMainDeletedId).FirstOrDefault());
                         ViewModel.Catogarrys.RemoveAt(index);
-                        App.AuditmainDeleteIndex = 0;
+                        App.AuditMainDeletedId = 0;
                     }
                 }
 

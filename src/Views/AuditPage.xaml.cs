@@ -80,7 +80,7 @@ namespace LorvoNia.Views
                 else
                 {
                     // The entry was not changed, so the list keeps it.
-                    App.AuditmainDeleteIndex = 0;
+                    App.AuditMainDeletedId = 0;
                     DisplayAlert("تنبيه", "هناك خطأ في الاتصال.. الرجاء التأكد من وجود انترنت و المحاوله لاحقا", "إغلاق");
                 }
 
@@ -124,7 +124,7 @@ namespace LorvoNia.Views
             viewModel.UpdateCommand.Execute(null);
             // The id is stored so the list page can drop this entry; it is set right after Execute
             // is called, not after the "UpdateComplete" reply.
-            App.AuditmainDeleteIndex = (_details.id);
+            App.AuditMainDeletedId = (_details.id);
 
         }
 
@@ -142,7 +142,7 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditmainDeleteIndex = (_details.id);
+            App.AuditMainDeletedId = (_details.id);
 
         }
 
@@ -192,7 +192,7 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditmainDeleteIndex = (_details.id);
+            App.AuditMainDeletedId = (_details.id);
         }
 
         async void BtnUpdateAudit_Clicked(object sender, EventArgs e)
@@ -208,7 +208,7 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditmainDeleteIndex = (_details.id);
+            App.AuditMainDeletedId = (_details.id);
 
         }
 

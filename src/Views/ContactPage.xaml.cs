@@ -143,8 +143,8 @@ namespace LorvoNia.Views
                         // The server replies with a plain status string; any reply other than the
                         // three matched below, including an empty one, lands in the default
                         // branch.
-                        string resul = await DBConn.LanviFen.AddComment(txtPhone.Text, txUserName.Text, txtGov.Text, txtBody.Text);
-                        switch (resul)
+                        string result = await DBConn.LanviFen.AddComment(txtPhone.Text, txUserName.Text, txtGov.Text, txtBody.Text);
+                        switch (result)
                         {
                             case "Not Valid":
                                 MessagingCenter.Send(Application.Current as App, "Hide Message");
@@ -193,8 +193,8 @@ namespace LorvoNia.Views
                     await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
                     // Registered users send the saved values shown in the labels, not what is in
                     // the hidden entries, and only the comment body is taken from input.
-                    string resul = await DBConn.LanviFen.AddComment(lblPhone.Text, lblUserName.Text, lblGov.Text, txtBody.Text);
-                    switch (resul)
+                    string result = await DBConn.LanviFen.AddComment(lblPhone.Text, lblUserName.Text, lblGov.Text, txtBody.Text);
+                    switch (result)
                     {
                         case "Not Valid":
                             MessagingCenter.Send(Application.Current as App, "Hide Message");

@@ -91,8 +91,8 @@ namespace LorvoNia.Views
 
             //this will push the CatogaryPage onto the navigation stack
             var id = clickItem.id.ToString();
-            var subjectss = clickItem.subject;
-            await Navigation.PushAsync(new CatogaryPage(id, subjectss, clickItem.myColor, clickItem.ForgroundColor));
+            var subject = clickItem.subject;
+            await Navigation.PushAsync(new CatogaryPage(id, subject, clickItem.myColor, clickItem.ForgroundColor));
 
 
             //this will clear the selected item so that tapping the same item again will work
@@ -126,8 +126,8 @@ namespace LorvoNia.Views
 
             //this will show the details popup
             var id = clickItem.id.ToString();
-            var subjectss = clickItem.subject;
-            await PopupNavigation.Instance.PushAsync(new PopupDetails(id, subjectss, "#FFFFFF", "#000000"), true);
+            var subject = clickItem.subject;
+            await PopupNavigation.Instance.PushAsync(new PopupDetails(id, subject, "#FFFFFF", "#000000"), true);
             //this will clear the selected item so that picking the same result again will work
             SearchListView.SelectedItem = null;
 

@@ -13,7 +13,7 @@ namespace LorvoNia.Views
         private string _pageName;
         private System.Collections.ObjectModel.ObservableCollection<Helpers.HomePageColors> _cat;
         bool _IsSelect;
-        string _Gov;
+        string _subject;
 
 
 
@@ -54,7 +54,7 @@ namespace LorvoNia.Views
         {
             Helpers.HomePageColors item = e.SelectedItem as Helpers.HomePageColors;
             // item is null if SelectedItem is cleared, so this line assumes a non-null selection.
-            _Gov = item.subject;
+            _subject = item.subject;
           
   
             btnSelect.BackgroundColor = Color.Black;
@@ -72,7 +72,7 @@ namespace LorvoNia.Views
                 switch (_pageName)
                 {   case "NewAdd":
 
-                        MessagingCenter.Send<App, string>((App)Application.Current, "Cat New Item", _Gov);
+                        MessagingCenter.Send<App, string>((App)Application.Current, "Cat New Item", _subject);
                         // The message goes out before the popup is removed, so the listening
                         // screen gets the subject while the popup is still shown.
                         await Rg.Plugins.Popup.Services.PopupNavigation.RemovePageAsync(this);
@@ -80,7 +80,7 @@ namespace LorvoNia.Views
                         break;
                     case "Audit":
 
-                        MessagingCenter.Send<App, string>((App)Application.Current, "Audit Cat", _Gov);
+                        MessagingCenter.Send<App, string>((App)Application.Current, "Audit Cat", _subject);
                         await Rg.Plugins.Popup.Services.PopupNavigation.RemovePageAsync(this);
 
                         break;

@@ -94,10 +94,10 @@ namespace LorvoNia.Views
                             stackGov.BackgroundColor = Color.White;
 
                             // FirstOrDefault returns null when txtCat.Text matches no subject in
-                            // App.HomePageItems, and Subject.id below then throws; the category
+                            // App.HomePageItems, and catDb.id below then throws; the category
                             // text is expected to come from the PopUpCatogary picker via the "Cat
                             // New Item" message.
-                            HomePageColors Subject = App.HomePageItems.Where(O => O.subject == txtCat.Text).FirstOrDefault();
+                            HomePageColors catDb = App.HomePageItems.Where(O => O.subject == txtCat.Text).FirstOrDefault();
                             CatogryAPI cApi = new CatogryAPI();
                             string stNotes = "";
                             // An empty details box is replaced by a fixed note, so Details is
@@ -111,7 +111,7 @@ namespace LorvoNia.Views
                                 stNotes = txtBody.Text;
                             }
 
-                            cApi.CatogryId = Subject.id;
+                            cApi.CatogryId = catDb.id;
                             cApi.Details = stNotes;
                             cApi.Governarate = txtGov.Text;
                             // The phone number saved in settings identifies the sender to the
