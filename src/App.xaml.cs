@@ -114,7 +114,7 @@ namespace LorvoNia
             // The handlers are attached before the first fix, so a fix that fails still leaves the
             // later PositionChanged events to fill the position.
             Plugin.Geolocator.CrossGeolocator.Current.PositionChanged += Current_PositionChanged;
-            Plugin.Geolocator.CrossGeolocator.Current.PositionError += Current_PositionError; ;
+            Plugin.Geolocator.CrossGeolocator.Current.PositionError += Current_PositionError;
 
             // One immediate fix fills the position before any PositionChanged event arrives.
             var p = await Plugin.Geolocator.CrossGeolocator.Current.GetPositionAsync();

@@ -179,8 +179,8 @@ namespace LorvoNia.DBConn
                 var url = new Uri(url_);
                  _retval = JsonConvert.DeserializeObject<List<int>>(await client.GetStringAsync(url));
 
-                _retval.Add(Convert.ToInt32(_retval[0]));//0
-                _retval.Add(Convert.ToInt32(_retval[1]));//1
+                _retval.Add(_retval[0]);//0
+                _retval.Add(_retval[1]);//1
                 return _retval;
             }
             catch (Exception )

@@ -33,7 +33,7 @@ namespace LorvoNia.Views
             ViewModel = new AuditMainViewModel("2",CurrentLocation,countStep);
             InitializeComponent();
 
-            SearchStack.BackgroundColor = Color.FromHex("#000000".Remove(0, 1));
+            SearchStack.BackgroundColor = Color.FromHex("000000");
             ViewModel.AllAudit = "yes";
             _catogaryID = "2";
 
@@ -57,7 +57,7 @@ namespace LorvoNia.Views
             MessagingCenter.Subscribe<App, string>(Application.Current, "Main Audit", (sender, arg) =>
             {
               
-                 txtGov.Text = arg.ToString();
+                 txtGov.Text = arg;
             });
             myListView.ItemAppearing += MyListView_ItemAppearing;
         }
@@ -190,7 +190,7 @@ namespace LorvoNia.Views
             // SelectedItem is null when the selection is cleared, and that raises this event too.
             if (_item == null)
                 return;
-            var _id = Convert.ToInt32(_item.id.ToString());
+            var _id = _item.id;
             var _subject = _item.subject;
 
             await Navigation.PushAsync(new AuditPage(_id, _subject));

@@ -40,7 +40,7 @@ namespace LorvoNia.Views
                 _details = arg;
                 // catDb is null when no HomePageItems entry has this CatogryId; the category is
                 // then left empty for the picker.
-                var catDb = App.HomePageItems.Where((o) => o.id == (arg.CatogryId)).FirstOrDefault();
+                var catDb = App.HomePageItems.Where((o) => o.id == arg.CatogryId).FirstOrDefault();
                 lblGov.Text = arg.Governarate;
                 txtCat.Text = catDb?.subject;
                 txtSubject.Text = arg.subject;
@@ -51,7 +51,7 @@ namespace LorvoNia.Views
             {
                 // The category popup sends back the chosen subject text; the save handlers later
                 // find the id again by matching this exact text.
-                txtCat.Text = (arg).ToString();
+                txtCat.Text = arg;
                 stackCat.BackgroundColor = Color.White;
 
             });
@@ -124,7 +124,7 @@ namespace LorvoNia.Views
             viewModel.UpdateCommand.Execute(null);
             // The id is stored so the list page can drop this entry; it is set right after Execute
             // is called, not after the "UpdateComplete" reply.
-            App.AuditMainDeletedId = (_details.id);
+            App.AuditMainDeletedId = _details.id;
 
         }
 
@@ -133,7 +133,7 @@ namespace LorvoNia.Views
             await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
             // A category is found by its display text, so it has to match a HomePageItems subject
             // exactly or catDb is null.
-            var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            var catDb = App.HomePageItems.Where((o) => o.subject == txtCat.Text).FirstOrDefault();
             if (CategoryMissing(catDb))
                 return;
             _details.active_or_not = 0;
@@ -142,7 +142,7 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditMainDeletedId = (_details.id);
+            App.AuditMainDeletedId = _details.id;
 
         }
 
@@ -183,7 +183,7 @@ namespace LorvoNia.Views
         async void BtnAudit_Clicked(object sender, EventArgs e)
         {
             await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
-            var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            var catDb = App.HomePageItems.Where((o) => o.subject == txtCat.Text).FirstOrDefault();
             if (CategoryMissing(catDb))
                 return;
             _details.active_or_not = 1;
@@ -192,13 +192,13 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditMainDeletedId = (_details.id);
+            App.AuditMainDeletedId = _details.id;
         }
 
         async void BtnUpdateAudit_Clicked(object sender, EventArgs e)
         {
             await PopupNavigation.Instance.PushAsync(new PopupMessage(), true);
-            var catDb = App.HomePageItems.Where((o) => o.subject == (txtCat.Text)).FirstOrDefault();
+            var catDb = App.HomePageItems.Where((o) => o.subject == txtCat.Text).FirstOrDefault();
             if (CategoryMissing(catDb))
                 return;
             // Edit and approve sends the same fields and status as approve.
@@ -208,7 +208,7 @@ namespace LorvoNia.Views
             _details.Details = txtBody.Text;
             viewModel.Details = _details;
             viewModel.UpdateCommand.Execute(null);
-            App.AuditMainDeletedId = (_details.id);
+            App.AuditMainDeletedId = _details.id;
 
         }
 

@@ -72,7 +72,7 @@ namespace LorvoNia.Views
                         // gives ".../search/33.3,44.4/@33.3,44.4,12z", where 12z is the zoom
                         // level.
                         var url = "https://www.google.com/maps/search/" + Latitude + "," + Longtude + "/@" + Latitude + "," + Longtude + ",12z";
-                        mapview.Source = (WebViewSource)url;
+                        mapview.Source = url;
                         // Only this branch also hands the URL to the device's external handler, on
                         // top of loading it in the embedded view.
                         Device.OpenUri(new Uri(url));
@@ -99,7 +99,7 @@ namespace LorvoNia.Views
                         {
 
                             var url = "https://www.google.com/maps/search/" + Latitude + "," + Longtude + "/@" + Latitude + "," + Longtude + ",12z";
-                            mapview.Source = (WebViewSource)url;
+                            mapview.Source = url;
                         }
                         else{
                             MessagingCenter.Send((App)Xamarin.Forms.Application.Current, "Hide Message");

@@ -72,9 +72,9 @@ namespace LorvoNia.Views
             }
             // The picker popup opened with "CatPage" sends the chosen province here; setting the
             // text raises TextChanged, which reloads the list.
-            MessagingCenter.Subscribe<App, string>((App)Application.Current, "Gov Cat", (sender, arg) =>
+            MessagingCenter.Subscribe<App, string>(Application.Current, "Gov Cat", (sender, arg) =>
             {
-                txtGov.Text = arg.ToString();
+                txtGov.Text = arg;
             });
             myListView.ItemAppearing += MyListView_ItemAppearing;
 

@@ -41,9 +41,9 @@ namespace LorvoNia.Views
              // Fills the governorate box from the value the PopUpPicker opened with "Comments"
              // sends back under "Add Comment", and clears any red marking on that row. The handler
              // is registered once per page instance and is never unsubscribed here.
-             MessagingCenter . Subscribe < App , string >(Application.Current as App, "Add Comment", (sender, arg) =>
+             MessagingCenter.Subscribe<App, string>(Application.Current, "Add Comment", (sender, arg) =>
               {
-                  txtGov.Text = arg.ToString();
+                  txtGov.Text = arg;
                   stackGov.BackgroundColor = Color.White;
               });
            
@@ -53,7 +53,7 @@ namespace LorvoNia.Views
         {
             // The same check runs again on every appearance, so a login that happened after the
             // page was built changes what is shown and which fields are submitted.
-            if (Helpers.Settings .PhoneNo!=string . Empty && Helpers.Settings .PhoneNo !=null )
+            if (Helpers.Settings.PhoneNo != string.Empty && Helpers.Settings.PhoneNo != null)
             {
                 lblPhone.IsVisible = true; txtPhone.IsVisible = false;
                 lblUserName.IsVisible = true; txUserName.IsVisible = false;

@@ -114,7 +114,7 @@ namespace LorvoNia.Views
             }
 
             // Sent on every appearance, including when no load was started.
-            MessagingCenter.Send(((App)Application.Current), "Hide Message");
+            MessagingCenter.Send((App)Application.Current, "Hide Message");
         }
 
 

@@ -19,12 +19,12 @@ namespace LorvoNia.Views
             // these handlers fill the field and clear its red warning background.
             MessagingCenter.Subscribe<App, string>(Xamarin.Forms.Application.Current, "Gov New Location", (sender, arg) =>
             {
-                txtGov.Text = arg.ToString();
+                txtGov.Text = arg;
                 stackGov.BackgroundColor = Color.White;
             });
             MessagingCenter.Subscribe<App, string>(Xamarin.Forms.Application.Current, "Cat New Item", (sender, arg) =>
             {
-                txtCat.Text = arg.ToString();
+                txtCat.Text = arg;
                 stackCat.BackgroundColor = Color.White;
             });
             if (Settings.Gov != string.Empty || Settings.Gov != null)

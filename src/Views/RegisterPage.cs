@@ -20,7 +20,7 @@ namespace LorvoNia.Views
             // fires TxtGov_TextChanged, which sets _gov; the background is also reset to white
             // here.
             MessagingCenter.Subscribe<App, string>(App.Current, "Gov Register User", (sender, arg) => {
-                txtGov.Text = arg.ToString();
+                txtGov.Text = arg;
                 stackGov.BackgroundColor = Color.White;
             });
         }
