@@ -103,7 +103,7 @@ namespace LorvoNia.Helpers
     {
       get
       {
-        return AppSettings.GetValueOrDefault(nameof(_ActiveOrNot), 1);
+        return AppSettings.GetValueOrDefault(nameof(_ActiveOrNot), _ActiveOrNot);
       }
       set
       {
